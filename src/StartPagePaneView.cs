@@ -694,7 +694,7 @@ namespace TELTATRO.StartPageKit {
 				scrollbarwidth = 0;
 			}
 			
-			int width1 = mRecentList.MinimumSize.Width + mTaskList.MinimumSize.Height + mInnerMargin;
+			int width1 = mRecentList.MinimumSize.Width + mTaskList.MinimumSize.Width + mInnerMargin;
 			int height = Math.Max(mRecentList.MinimumSize.Height, mTaskList.MinimumSize.Height);
 
 			int width2 = this.ClientRectangle.Width - (mLeftMargin + mRightMargin + mInnerMargin + scrollbarwidth);
