@@ -98,7 +98,10 @@ namespace TELTATRO.AppKit
             foreach (ControlCell cell in DisplayCells)
                 cell.State = cell == hot ? CellState.Hot : CellState.Normal;
             Cursor = hot == null || hot.Cursor == null ? Cursors.Default : hot.Cursor;
-            mToolTip.SetToolTip(this, hot == null ? null : hot.ToolTipText);
+            if (hot == null || hot.ToolTipText == null)
+                mToolTip.Hide(this);
+            else
+                mToolTip.Show(hot.ToolTipText, this, hot.X, hot.Y + hot.Height);
             Invalidate();
         }
 
