@@ -42,13 +42,13 @@ namespace StartPageKit.Tests
 
         static string[] Headlines(MainWindow window)
         {
-            return News(window).Cells.Where(c => c.Enabled).Select(c => c.Text).ToArray();
+            return News(window).DisplayCells.Where(c => c.Enabled).Select(c => c.Text).ToArray();
         }
 
         static void WaitForNotice(MainWindow window)
         {
-            Ui.WaitFor(() => News(window).Cells[0].Text == "No Internet Connection or blocked by firewall ");
-            Assert.False(News(window).Cells.Single().Enabled);
+            Ui.WaitFor(() => News(window).DisplayCells[0].Text == "No Internet Connection or blocked by firewall ");
+            Assert.False(News(window).DisplayCells.Single().Enabled);
         }
 
         [Fact]
@@ -68,7 +68,7 @@ namespace StartPageKit.Tests
         {
             using (MainWindow window = Ui.Open())
             {
-                Assert.Equal("Connecting to Fabrikam...", News(window).Cells.Single().Text);
+                Assert.Equal("Connecting to Fabrikam...", News(window).DisplayCells.Single().Text);
                 WaitForNotice(window);
 
                 WriteFeed("feed.xml", "back");

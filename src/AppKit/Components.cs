@@ -25,7 +25,7 @@ namespace TELTATRO.AppKit
             {
                 if (name.StartsWith(scheme, StringComparison.Ordinal))
                     return new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream(name.Substring(scheme.Length)));
-                return Image.FromFile(new Url(name).ToUIString());
+                return Image.FromFile(url.ToUrl().ToUIString());
             }
             catch (Exception) when (!throwOnError)
             {
