@@ -126,7 +126,7 @@ namespace TELTATRO.AppKit
         }
     }
 
-    /// <summary>The cells of a control; adding or removing them lays the control out again.</summary>
+    /// <summary>The cells of a control; adding or clearing them lays the control out again.</summary>
     public class ControlCellCollection : Collection<ControlCell>
     {
         private CellBasedControl mOwner;
@@ -141,7 +141,6 @@ namespace TELTATRO.AppKit
             base.InsertItem(index, item);
             mOwner.PerformLayout();
         }
-
 
         protected override void ClearItems()
         {

@@ -40,8 +40,9 @@ namespace TELTATRO.AppKit
             if (!File.Exists(path))
                 return null;
             using (Icon icon = Icon.ExtractAssociatedIcon(path))
+            using (Bitmap large = icon.ToBitmap())
             {
-                return new Bitmap(icon.ToBitmap(), 16, 16);
+                return new Bitmap(large, 16, 16);
             }
         }
     }
