@@ -143,9 +143,9 @@ namespace TELTATRO.StartPageKit
 
                     // Shifts the caption text right by the icon width plus a 5 px indent so the
                     // text does not overlap the icon.
-                    textBounds.X += Image.Width; // icon width
+                    textBounds.X += image.Width; // icon width
                     textBounds.X += 5;   // indent
-                    textBounds.Width -= Image.Width;
+                    textBounds.Width -= image.Width;
                     textBounds.Width -= 5;
                 }
 

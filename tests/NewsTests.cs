@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -122,6 +123,18 @@ namespace StartPageKit.Tests
             NewsItemControlCell cell = (NewsItemControlCell)((RoundCornerCellControl)view.Controls[2]).Cells.Single();
             Assert.Equal(new[] { "", "" }, new[] { cell.Text, cell.BodyText });
             Assert.Equal("", cell.Command.DefaultArgument.ToString());
+        }
+
+        [Fact]
+        public void AHotHeadlineWithOnlyAHotImagePaints()
+        {
+            StartPagePaneView view = new StartPagePaneView();
+            NewsItemControlCell cell = view.AddNewsItem("news", "About news", null);
+            cell.HotImage = new Bitmap(16, 16);
+            cell.State = CellState.Hot;
+            using (Bitmap bitmap = new Bitmap(300, 200))
+            using (Graphics g = Graphics.FromImage(bitmap))
+                Ui.Raise(view.Controls[2], "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 300, 200)));
         }
 
         [Fact]
