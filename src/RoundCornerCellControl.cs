@@ -94,6 +94,11 @@ namespace TELTATRO.StartPageKit
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
+            if (disposing)
+            {
+                mCaptionFont.Dispose();
+                Font.Dispose();
+            }
         }
 
         /// <summary>
@@ -187,6 +192,7 @@ namespace TELTATRO.StartPageKit
                     g.DrawPath(pen, border);
                 }
             }
+            border.Dispose();
         }
         /// <summary>
         /// Also sets mCaptionBounds and mTextBounds, which the caption colour setters use to
@@ -338,6 +344,7 @@ namespace TELTATRO.StartPageKit
                 g.FillPath(brush, footerPath);
 
             }
+            footerPath.Dispose();
         }
         protected void DrawShadow(Graphics g)
         {
@@ -351,12 +358,11 @@ namespace TELTATRO.StartPageKit
 
             using (GraphicsPath shadowPath = new GraphicsPath())
             {
-                // dx counts down per colour but is not passed on, so both colours draw the same
-                // rounded outline.
+                // dx counts down per colour, so the outermost colour is offset furthest.
                 int dx = colors.Length;
                 foreach (Color c in colors)
                 {
-                    DrawRoundedBackground(g, c, c);
+                    DrawBackground(g, c, c, dx);
                     dx--;
                 }
             }
@@ -549,8 +555,13 @@ namespace TELTATRO.StartPageKit
             path.CloseFigure();
 
             gfx.SmoothingMode = SmoothingMode.HighQuality;
-            gfx.FillPath(new SolidBrush(fillColor), path);
+            using (Brush brush = new SolidBrush(fillColor))
+            {
+                gfx.FillPath(brush, path);
+            }
             gfx.DrawPath(pen, path);
+            pen.Dispose();
+            path.Dispose();
         }
 
         private void DrawRoundedCaption(Graphics g)
@@ -608,7 +619,12 @@ namespace TELTATRO.StartPageKit
 
             g.SmoothingMode = SmoothingMode.HighQuality;
             g.FillPath(brush, path);
-            g.DrawString(Text, mCaptionFont, new SolidBrush(mCaptionForeColor), mTextBounds, StringFormat);
+            brush.Dispose();
+            path.Dispose();
+            using (Brush textBrush = new SolidBrush(mCaptionForeColor))
+            {
+                g.DrawString(Text, mCaptionFont, textBrush, mTextBounds, StringFormat);
+            }
         }
 
 
