@@ -152,14 +152,14 @@ namespace TELTATRO.StartPageKit {
 				if (node.Name == "Headline") {
 					string hrefstr = XmlNodeWrapper.GetAttributeString(node, "Href", "");
 					string heading = "";
-					XmlNode hn1 = XmlNodeWrapper.LookupChild(node, "Caption");
-					if (hn1 != null) {
-						heading = hn1.InnerText;
+					XmlNode captionNode = XmlNodeWrapper.LookupChild(node, "Caption");
+					if (captionNode != null) {
+						heading = captionNode.InnerText;
 					}
 					string body = "";
-					XmlNode bn1 = XmlNodeWrapper.LookupChild(node, "Body");
-					if (bn1 != null) {
-						body = bn1.InnerText;
+					XmlNode bodyNode = XmlNodeWrapper.LookupChild(node, "Body");
+					if (bodyNode != null) {
+						body = bodyNode.InnerText;
 					}
 					AddNewsItem(heading, body, new Url(hrefstr));
 				}
@@ -517,38 +517,38 @@ namespace TELTATRO.StartPageKit {
 			mRecentList.Cells.Clear();
 
 			// Works on a reversed copy, so the caller's list is not reordered.
-			UrlList l = urls.Duplicate();
-			l.Reverse();
+			UrlList reversedUrls = urls.Duplicate();
+			reversedUrls.Reverse();
 
-			UrlList l2 = new UrlList ();
-			foreach (Url url in l) {
+			UrlList shownUrls = new UrlList ();
+			foreach (Url url in reversedUrls) {
 				// The check runs before each add, so up to seven entries are shown: the loop
 				// breaks once the count reaches 7.
-				if (l2.Count > 6) {
+				if (shownUrls.Count > 6) {
 					break;
 				}
-				l2.Add(url);
+				shownUrls.Add(url);
 			}
 
-			foreach (Url url in l2) {
-				ControlCell c2 = new ControlCell();
-				c2.CellStyle = CellStyle.Link;
-				c2.Command = new FileOpenRecentFileCommand();
-				c2.Command.DefaultArgument = url;
-				c2.Image = ExternalImageManager.Shared.GetSmallImageForExtension(url);
-				c2.ToolTipText = url.ToUIString();
-				c2.Text = url.ToUIString();
-				c2.Cursor = Cursors.Hand;
-				mRecentList.Cells.Add (c2);
+			foreach (Url url in shownUrls) {
+				ControlCell cell = new ControlCell();
+				cell.CellStyle = CellStyle.Link;
+				cell.Command = new FileOpenRecentFileCommand();
+				cell.Command.DefaultArgument = url;
+				cell.Image = ExternalImageManager.Shared.GetSmallImageForExtension(url);
+				cell.ToolTipText = url.ToUIString();
+				cell.Text = url.ToUIString();
+				cell.Cursor = Cursors.Hand;
+				mRecentList.Cells.Add (cell);
 			}
 
 			// An empty history gets a disabled placeholder cell so the pod is never blank.
 			if (mRecentList.Cells.Count == 0) {
-				ControlCell c2 = new ControlCell ();
-				c2.CellStyle = CellStyle.Link;
-				c2.Text = StringResources.Get(9, "(The recent project list is empty)");
-				c2.Enabled = false;
-				mRecentList.Cells.Add (c2);
+				ControlCell cell = new ControlCell ();
+				cell.CellStyle = CellStyle.Link;
+				cell.Text = StringResources.Get(9, "(The recent project list is empty)");
+				cell.Enabled = false;
+				mRecentList.Cells.Add (cell);
 			}
 		
 			mRecentList.PerformLayout();
@@ -694,39 +694,39 @@ namespace TELTATRO.StartPageKit {
 				scrollbarwidth = 0;
 			}
 			
-			int width1 = mRecentList.MinimumSize.Width + mTaskList.MinimumSize.Width + mInnerMargin;
+			int minWidth = mRecentList.MinimumSize.Width + mTaskList.MinimumSize.Width + mInnerMargin;
 			int height = Math.Max(mRecentList.MinimumSize.Height, mTaskList.MinimumSize.Height);
 
-			int width2 = this.ClientRectangle.Width - (mLeftMargin + mRightMargin + mInnerMargin + scrollbarwidth);
+			int availableWidth = this.ClientRectangle.Width - (mLeftMargin + mRightMargin + mInnerMargin + scrollbarwidth);
 
 			// Each top pod gets half of the larger of the minimum and available widths. For a
 			// 1000-pixel client area with no scrollbar: (1000 − 46) / 2 = 477.
-			int width3 = Math.Max(width1,width2)/2;
+			int podWidth = Math.Max(minWidth,availableWidth)/2;
 			
 			mRecentList.SuspendLayout();
 
 			mRecentList.Left = left;
 			mRecentList.Top = top;
-			mRecentList.Width = width3;
+			mRecentList.Width = podWidth;
 			mRecentList.Height = height;
 			mRecentList.ResumeLayout(true);
 
 			mTaskList.SuspendLayout();
 			mTaskList.Left = mRecentList.Right + mInnerMargin;
 			mTaskList.Top = top;
-			mTaskList.Width = width3;
+			mTaskList.Width = podWidth;
 			mTaskList.Height = height;
 			mTaskList.ResumeLayout(true);
 
 			// The news pod spans both top pods, from the left edge of the recent list to the right
 			// edge of the task list, but is never narrower than its own minimum.
-			int taskListRight = mTaskList.Right - mRecentList.Left;
-			taskListRight = Math.Max(taskListRight,mNews.MinimumSize.Width);
+			int newsWidth = mTaskList.Right - mRecentList.Left;
+			newsWidth = Math.Max(newsWidth,mNews.MinimumSize.Width);
 
 			mNews.SuspendLayout();
 			mNews.Left = left;
 			mNews.Top = top + height + mInnerMargin;
-			mNews.Width = taskListRight;
+			mNews.Width = newsWidth;
 			mNews.ResumeLayout(true);
 			mNews.Invalidate();
 

@@ -70,9 +70,9 @@ namespace TELTATRO.CoreKit
     {
         public UrlList Duplicate()
         {
-            UrlList l = new UrlList();
-            l.AddRange(this);
-            return l;
+            UrlList copy = new UrlList();
+            copy.AddRange(this);
+            return copy;
         }
     }
 }
