@@ -436,7 +436,7 @@ namespace TELTATRO.StartPageKit {
 			base.Controls.Add(mRecentList);
 
 			mTaskList = new RoundCornerCellControl();
-			mTaskList.Top = mLeftMargin;
+			mTaskList.Top = mTopMargin;
 			mTaskList.Left = mRecentList.Right + mInnerMargin;
 			mTaskList.Width = 250;
 			mTaskList.Height = 300;
