@@ -348,23 +348,17 @@ namespace TELTATRO.StartPageKit
         }
         protected void DrawShadow(Graphics g)
         {
-            Rectangle innerBounds = mInnerBounds;
-            int cornerWidth = mCornerWidth;
-
             Color[] colors = new Color[] {
                 mShadowColor2, // outermost
                 mShadowColor1, // ^ of close hugging
             };
 
-            using (GraphicsPath shadowPath = new GraphicsPath())
+            // dx counts down per colour, so the outermost colour is offset furthest.
+            int dx = colors.Length;
+            foreach (Color c in colors)
             {
-                // dx counts down per colour, so the outermost colour is offset furthest.
-                int dx = colors.Length;
-                foreach (Color c in colors)
-                {
-                    DrawBackground(g, c, c, dx);
-                    dx--;
-                }
+                DrawBackground(g, c, c, dx);
+                dx--;
             }
         }
 
@@ -400,7 +394,7 @@ namespace TELTATRO.StartPageKit
             cellsRect.Y += mCaptionHeight;
 
             // footer
-            cellsRect.Height -= mCaptionHeight + mFooterHeight + mFooterDividerHeight;;
+            cellsRect.Height -= mCaptionHeight + mFooterHeight + mFooterDividerHeight;
 
             // 15 px more inset on every side of the cell area, inside the padding, caption and
             // footer.
@@ -568,7 +562,6 @@ namespace TELTATRO.StartPageKit
         {
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
             Rectangle innerBounds = mInnerBounds;
-            int cornerWidth = mCornerWidth;
 
             innerBounds.Height = mCaptionHeight;
 
@@ -595,25 +588,25 @@ namespace TELTATRO.StartPageKit
             int height = innerBounds.Height;
 
             // Top left
-            int cornerWidth2 = 5;
-            int cornerHeight2 = 5;
-            path.AddArc(x, y, cornerWidth2 + cornerWidth2, cornerHeight2 + cornerHeight2, 180, 90);
-            path.AddLine(x + cornerWidth2, y, x + width - cornerWidth2, y);
+            int cornerWidth = 5;
+            int cornerHeight = 5;
+            path.AddArc(x, y, cornerWidth + cornerWidth, cornerHeight + cornerHeight, 180, 90);
+            path.AddLine(x + cornerWidth, y, x + width - cornerWidth, y);
 
             // Top right
-            path.AddArc(x + width - (2 * cornerWidth2), y, (2 * cornerWidth2), (2 * cornerHeight2), 270, 90);
+            path.AddArc(x + width - (2 * cornerWidth), y, (2 * cornerWidth), (2 * cornerHeight), 270, 90);
 
-            path.AddLine(x + width, y + cornerHeight2, x + width, y + height - cornerHeight2);
+            path.AddLine(x + width, y + cornerHeight, x + width, y + height - cornerHeight);
 
             // Bottom right
-            cornerWidth2 = cornerHeight2 = 1;
-            path.AddArc(x + width - (2 * cornerWidth2), y + height - (2 * cornerHeight2),
-                cornerWidth2 + cornerWidth2, cornerHeight2 + cornerHeight2, 0, 90);
+            cornerWidth = cornerHeight = 1;
+            path.AddArc(x + width - (2 * cornerWidth), y + height - (2 * cornerHeight),
+                cornerWidth + cornerWidth, cornerHeight + cornerHeight, 0, 90);
 
 
-            path.AddLine(x + cornerWidth2, y + height, x + width - cornerWidth2, y + height);
+            path.AddLine(x + cornerWidth, y + height, x + width - cornerWidth, y + height);
 
-            path.AddArc(x, y + height - (2 * cornerHeight2), (2 * cornerWidth2), (2 * cornerHeight2), 90, 90);
+            path.AddArc(x, y + height - (2 * cornerHeight), (2 * cornerWidth), (2 * cornerHeight), 90, 90);
 
             path.CloseFigure();
 
