@@ -99,91 +99,86 @@ namespace TELTATRO.StartPageKit
             StringFormat sf = ctl.StringFormat;
 
             Font font = e.Control.Font;
-            Font disabledFont = null;
-            Font strongFont = mCaptionFont;
             Color color = this.ForeColor;
             if (color.IsEmpty)
                 color = e.Control.ForeColor;
             if (State != CellState.Normal)
                 color = e.Control.HyperlinkForeColor;
 
-            using (disabledFont)
+            Rectangle textBounds = mCaptionBounds;
+            textBounds.X += Bounds.X;
+            textBounds.Y += Bounds.Y;
+
+            //
+            // -- icon
+            //
+            Image image = Image;
+            if (State == CellState.Hot && HotImage != null)
+                image = HotImage;
+
+            if (image != null)
             {
-                Rectangle textBounds = mCaptionBounds;
-                textBounds.X += Bounds.X;
-                textBounds.Y += Bounds.Y;
+                // Centres the icon vertically in the caption row; a 16 px icon in a 24 px row
+                // gets a 4 px offset.
+                int imageY = textBounds.Y + (mCaptionBounds.Height / 2 - image.Height / 2);
 
-                //
-                // -- icon
-                //
-                Image image = Image;
-                if (State == CellState.Hot && HotImage != null)
-                    image = HotImage;
-
-                if (image != null)
+                using (ImageAttributes ia = new ImageAttributes())
                 {
-                    // Centres the icon vertically in the caption row; a 16 px icon in a 24 px row
-                    // gets a 4 px offset.
-                    int imageY = textBounds.Y + (mCaptionBounds.Height / 2 - image.Height / 2);
+                    // Lime pixels are dropped, so icons use lime as their background key.
+                    ia.SetColorKey(Color.Lime, Color.Lime); // treat lime as transparent
 
-                    using (ImageAttributes ia = new ImageAttributes())
-                    {
-                        // Lime pixels are dropped, so icons use lime as their background key.
-                        ia.SetColorKey(Color.Lime, Color.Lime); // treat lime as transparent
+                    Rectangle dstRect = new Rectangle(textBounds.X, imageY + 1, image.Width, image.Height);
 
-                        Rectangle dstRect = new Rectangle(textBounds.X, imageY + 1, image.Width, image.Height);
-
-                        graph.DrawImage(image,
-                                                    dstRect,
-                                                    0, 0,	// srcx, srcy,
-                                                    image.Width, image.Height,	// srcwidth, srcheight
-                                                    GraphicsUnit.Pixel,
-                                                    ia);
-                    }
-
-                    // Shifts the caption text right by the icon width plus a 5 px indent so the
-                    // text does not overlap the icon.
-                    textBounds.X += image.Width; // icon width
-                    textBounds.X += 5;   // indent
-                    textBounds.Width -= image.Width;
-                    textBounds.Width -= 5;
+                    graph.DrawImage(image,
+                                                dstRect,
+                                                0, 0,	// srcx, srcy,
+                                                image.Width, image.Height,	// srcwidth, srcheight
+                                                GraphicsUnit.Pixel,
+                                                ia);
                 }
 
-                //
-                // -- caption
-                //
-                textBounds.Y = Bounds.Y + (mCaptionBounds.Height / 2 - ctl.Font.Height / 2);
-                Color captionColor = mCaptionForeColor;
-                // Hot or selected cells paint the caption in the hyperlink colour, like the body
-                // text.
-                if (this.State != CellState.Normal)
-                    captionColor = color;
-                using (Brush foreBrush = new SolidBrush(captionColor))
+                // Shifts the caption text right by the icon width plus a 5 px indent so the
+                // text does not overlap the icon.
+                textBounds.X += image.Width; // icon width
+                textBounds.X += 5;   // indent
+                textBounds.Width -= image.Width;
+                textBounds.Width -= 5;
+            }
+
+            //
+            // -- caption
+            //
+            textBounds.Y = Bounds.Y + (mCaptionBounds.Height / 2 - ctl.Font.Height / 2);
+            Color captionColor = mCaptionForeColor;
+            // Hot or selected cells paint the caption in the hyperlink colour, like the body
+            // text.
+            if (this.State != CellState.Normal)
+                captionColor = color;
+            using (Brush foreBrush = new SolidBrush(captionColor))
+            {
+                graph.DrawString(Text, mCaptionFont, foreBrush, textBounds, sf);
+            }
+
+
+            //
+            // -- text
+            //
+
+            textBounds = mBodyBounds;
+            textBounds.X += Bounds.X;
+            textBounds.Y += Bounds.Y;
+          
+
+            using (StringFormat sf2 = StringFormat.GenericDefault.Clone() as StringFormat)
+            {
+                // NoClip keeps the last wrapped line visible if the drawn text runs slightly
+                // taller than the measured height.
+                sf2.FormatFlags = StringFormatFlags.NoClip | sf2.FormatFlags;
+
+                using (Brush foreBrush = new SolidBrush(color))
                 {
-                    graph.DrawString(Text, strongFont, foreBrush, textBounds, sf);
-                }
-
-
-                //
-                // -- text
-                //
-
-                textBounds = mBodyBounds;
-                textBounds.X += Bounds.X;
-                textBounds.Y += Bounds.Y;
-              
-
-                using (StringFormat sf2 = StringFormat.GenericDefault.Clone() as StringFormat)
-                {
-                    // NoClip keeps the last wrapped line visible if the drawn text runs slightly
-                    // taller than the measured height.
-                    sf2.FormatFlags = StringFormatFlags.NoClip | sf2.FormatFlags;
-
-                    using (Brush foreBrush = new SolidBrush(color))
-                    {
-                        graph.DrawString(BodyText, font, foreBrush, textBounds, sf2);
-                    }            
-                }
+                    graph.DrawString(BodyText, font, foreBrush, textBounds, sf2);
+                }            
             }
         }
     }
